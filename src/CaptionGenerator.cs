@@ -1,0 +1,57 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CaptionGenerator : MonoBehaviour {
+
+	private string[] matArray;
+	private Transform colon1, colon2;
+	public GameObject matCaptionPrefab;
+	
+	void Start () {
+		matArray = new string[]{
+			"9kt gold",
+			"18kt gold",
+			"18kt certified artisanal gold",
+			"alligator leather",
+			"calf leather",
+			"lamb leather",
+			"pig leather",
+			"cashmere wool",
+			"wool",
+			"silk",
+			"cotton",
+			"organic cotton",
+			"bamboo",
+			"brass",
+			"EVA",
+			"linen",
+			"natural rubber",
+			"synthetic rubber",
+			"thermoplastic",
+			"polyester",
+			"recycled polyester",
+			"natural stone diamond",
+			"natural stone ruby",
+			"synthetic stone ruby",
+		};
+		// Needs two child columns: even-indexed captions go to the first, odd ones to the second.
+		colon1 = this.transform.GetChild(0);
+		colon2 = this.transform.GetChild(1);
+		for (int i = 0; i < matArray.Length; i++) {
+			GameObject currObj = (GameObject)Instantiate(matCaptionPrefab);
+			if (i%2==0) {
+				currObj.transform.SetParent(colon1,false);
+			} else {
+				currObj.transform.SetParent(colon2,false);
+			}
+			// Lowercase, spaces removed, "w" appended: "calf leather" loads
+			// Images/icons/white/calfleatherw. Prefab child 0 must hold an Image, child 1 a Text.
+			currObj.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/icons/white/"+matArray[i].ToLower().Replace(" ", string.Empty)+"w");
+			currObj.transform.GetChild(1).GetComponent<Text>().text = matArray[i];
+		}
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -26,7 +26,7 @@ public class MapsManagerScript : MonoBehaviour
    /// Exact name match first, then substring; SingleOrDefault throws if either step finds more than
    /// one country.
    /// </summary>
-   public Country GetCountryFromName (string name)
+   public WPMF.Country GetCountryFromName (string name)
    {
       var country = map.countries.SingleOrDefault (x => x.name == name);
       if (country == null)

@@ -417,7 +417,7 @@ public class ChartsHandler : MonoBehaviour {
         tier0WaterConsumption.anchorMax = new Vector2(1, 1);
 
         // Rounded to whole euros with Math.Round's default banker's rounding.
-        this.tier0Panel.transform.GetChild(3).GetComponent<Text>().text = "€" + Math.Round(this.impactPerTier0.getSum(), 0) + " €";
+        this.tier0Panel.transform.GetChild(3).GetComponent<Text>().text = Math.Round(this.impactPerTier0.getSum(), 0) + " €";
         
         RectTransform tier13AirEmission = (RectTransform) this.tier13Panel.transform.GetChild(2).GetChild(0).GetChild(0);
         RectTransform tier13GasEmission = (RectTransform) this.tier13Panel.transform.GetChild(2).GetChild(0).GetChild(1);
@@ -438,7 +438,7 @@ public class ChartsHandler : MonoBehaviour {
         tier13WaterConsumption.anchorMin = new Vector2(((float) this.impactPerTier13.airEmissions + (float) this.impactPerTier13.ghgs + (float) this.impactPerTier13.landUse + (float) this.impactPerTier13.waste + (float) this.impactPerTier13.waterConsumption) / (float) tier13Max, 0);
         tier13WaterConsumption.anchorMax = new Vector2(1, 1);
 
-        this.tier13Panel.transform.GetChild(3).GetComponent<Text>().text = "€" + Math.Round(this.impactPerTier13.getSum(), 0) + " €";
+        this.tier13Panel.transform.GetChild(3).GetComponent<Text>().text = Math.Round(this.impactPerTier13.getSum(), 0) + " €";
 
         RectTransform tier4AirEmission = (RectTransform) this.tier4Panel.transform.GetChild(2).GetChild(0).GetChild(0);
         RectTransform tier4GasEmission = (RectTransform) this.tier4Panel.transform.GetChild(2).GetChild(0).GetChild(1);
@@ -459,7 +459,7 @@ public class ChartsHandler : MonoBehaviour {
         tier4WaterConsumption.anchorMin = new Vector2(((float) this.impactPerTier4.airEmissions + (float) this.impactPerTier4.ghgs + (float) this.impactPerTier4.landUse + (float) this.impactPerTier4.waste + (float) this.impactPerTier4.waterConsumption) / (float) tier4Max, 0);
         tier4WaterConsumption.anchorMax = new Vector2(1, 1);
 
-        this.tier4Panel.transform.GetChild(3).GetComponent<Text>().text = "€" + Math.Round(this.impactPerTier4.getSum(), 0) + " €";
+        this.tier4Panel.transform.GetChild(3).GetComponent<Text>().text = Math.Round(this.impactPerTier4.getSum(), 0) + " €";
 
         // Re-sends the existing per-tier pie data without recomputing it.
         this.globalImpactPerTierChart.SetValues(ref this.dataSetGlobalImpactPerTier);

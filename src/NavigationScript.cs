@@ -994,7 +994,7 @@ public class NavigationScript : MonoBehaviour {
                     dropDownComponent.GetComponent<DropDownSectionResultScript>().dropDownContents.Add(dropDownContent);
                     dropDownComponent.GetComponent<DropDownSectionResultScript>().productComponent = productComponent;
                     dropDownContent.GetComponent<DropDownContentResultScript>().dropDownSection = dropDownComponent;
-                    dropDownContent.GetComponent<DropDownContentResultScript>().material = productComponent.selectedMaterial;
+                    dropDownContent.GetComponent<DropDownContentResultScript>().material = productComponent.tempMaterial;
                     dropDownContent.GetComponent<DropDownContentResultScript>().materialCountry = productionContinent;
                     dropDownContent.GetComponent<DropDownContentResultScript>().materialCountryChoice = true;
                     dropDownContent.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = productionContinent.name;

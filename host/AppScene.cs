@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using CP.ProChart;
@@ -172,7 +173,7 @@ public static class AppScene
         string[] panelFields = { "airPollutionPanel", "gasEmissionsPanel", "landUsePanel", "wastePanel", "waterPollutionPanel", "waterConsumptionPanel" };
         for (int i = 0; i < 6; i++)
         {
-            GameObject panel = Obj(indicators[i].Replace(" ", "") + "Panel", perTier);
+            GameObject panel = Obj(CultureInfo.InvariantCulture.TextInfo.ToTitleCase(indicators[i]).Replace(" ", "") + "Panel", perTier);
             Label("Label", panel, indicators[i]);
             Bar(panel, new[] { "Tier0", "Tier13", "Tier4" });
             Label("Total", panel, "");

@@ -42,13 +42,21 @@ public class Player
         string argument = words.Length > 1 ? words[1].Trim() : "";
         string said = "";
         float seconds;
-        if (words[0] == "click")
+        try
         {
-            if (!Click(argument)) said = "Nothing named \"" + argument + "\" on the screen.\n";
+            if (words[0] == "click")
+            {
+                if (!Click(argument)) said = "Nothing named \"" + argument + "\" on the screen.\n";
+            }
+            else if (words[0] == "swipe" && (argument == "left" || argument == "right")) Swipe(argument == "left");
+            else if (words[0] == "wait" && float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Frames(seconds);
+            else if (words[0] != "") said = "Unknown command: " + line.Trim() + "\n";
         }
-        else if (words[0] == "swipe" && (argument == "left" || argument == "right")) Swipe(argument == "left");
-        else if (words[0] == "wait" && float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) Frames(seconds);
-        else if (words[0] != "") said = "Unknown command: " + line.Trim() + "\n";
+        catch (Exception e)
+        {
+            // As in Unity, a script's exception is logged and the app goes on.
+            said = "Exception: " + e.Message + "\n";
+        }
         Frames(SettleTime);
         return said + Screen();
     }

@@ -282,8 +282,9 @@ namespace UnityEngine
                 methods[(t, method)] = m;
             }
             if (m == null) return;
+            // As in Unity, an exception is logged and the frame goes on.
             try { m.Invoke(b, null); }
-            catch (TargetInvocationException e) { throw e.InnerException; }
+            catch (TargetInvocationException e) { Debug.Log(e.InnerException); }
         }
 
         internal static void DestroyNow(Object obj)
@@ -406,8 +407,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool quiet;
-        public static void Log(object message) { if (!quiet) Console.Error.WriteLine(message); }
+        public static void Log(object message) { Console.Error.WriteLine(message); }
     }
 
     public static class Mathf

@@ -410,8 +410,8 @@ public class ChartsHandler : MonoBehaviour {
         tier0Waste.anchorMin = new Vector2(((float) this.impactPerTier0.airEmissions + (float) this.impactPerTier0.ghgs + (float) this.impactPerTier0.landUse) / (float) tier0Max, 0);
         tier0Waste.anchorMax = new Vector2(((float) this.impactPerTier0.airEmissions + (float) this.impactPerTier0.ghgs + (float) this.impactPerTier0.landUse + (float) this.impactPerTier0.waste) / (float) tier0Max, 1);
         tier0WaterPollution.anchorMin = new Vector2(((float) this.impactPerTier0.airEmissions + (float) this.impactPerTier0.ghgs + (float) this.impactPerTier0.landUse + (float) this.impactPerTier0.waste) / (float) tier0Max, 0);
-        tier0WaterPollution.anchorMax = new Vector2(((float) this.impactPerTier0.airEmissions + (float) this.impactPerTier0.ghgs + (float) this.impactPerTier0.landUse + (float) this.impactPerTier0.waste + (float) this.impactPerTier0.waterConsumption) / (float) tier0Max, 1);
-        tier0WaterConsumption.anchorMin = new Vector2(((float) this.impactPerTier0.airEmissions + (float) this.impactPerTier0.ghgs + (float) this.impactPerTier0.landUse + (float) this.impactPerTier0.waste + (float) this.impactPerTier0.waterConsumption) / (float) tier0Max, 0);
+        tier0WaterPollution.anchorMax = new Vector2(((float) this.impactPerTier0.airEmissions + (float) this.impactPerTier0.ghgs + (float) this.impactPerTier0.landUse + (float) this.impactPerTier0.waste + (float) this.impactPerTier0.waterPollution) / (float) tier0Max, 1);
+        tier0WaterConsumption.anchorMin = new Vector2(((float) this.impactPerTier0.airEmissions + (float) this.impactPerTier0.ghgs + (float) this.impactPerTier0.landUse + (float) this.impactPerTier0.waste + (float) this.impactPerTier0.waterPollution) / (float) tier0Max, 0);
         // The final segment is pinned to 1, so the bar always reaches full width regardless of
         // float error in the cumulative sums.
         tier0WaterConsumption.anchorMax = new Vector2(1, 1);
@@ -434,8 +434,8 @@ public class ChartsHandler : MonoBehaviour {
         tier13Waste.anchorMin = new Vector2(((float) this.impactPerTier13.airEmissions + (float) this.impactPerTier13.ghgs + (float) this.impactPerTier13.landUse) / (float) tier13Max, 0);
         tier13Waste.anchorMax = new Vector2(((float) this.impactPerTier13.airEmissions + (float) this.impactPerTier13.ghgs + (float) this.impactPerTier13.landUse + (float) this.impactPerTier13.waste) / (float) tier13Max, 1);
         tier13WaterPollution.anchorMin = new Vector2(((float) this.impactPerTier13.airEmissions + (float) this.impactPerTier13.ghgs + (float) this.impactPerTier13.landUse + (float) this.impactPerTier13.waste) / (float) tier13Max, 0);
-        tier13WaterPollution.anchorMax = new Vector2(((float) this.impactPerTier13.airEmissions + (float) this.impactPerTier13.ghgs + (float) this.impactPerTier13.landUse + (float) this.impactPerTier13.waste + (float) this.impactPerTier13.waterConsumption) / (float) tier13Max, 1);
-        tier13WaterConsumption.anchorMin = new Vector2(((float) this.impactPerTier13.airEmissions + (float) this.impactPerTier13.ghgs + (float) this.impactPerTier13.landUse + (float) this.impactPerTier13.waste + (float) this.impactPerTier13.waterConsumption) / (float) tier13Max, 0);
+        tier13WaterPollution.anchorMax = new Vector2(((float) this.impactPerTier13.airEmissions + (float) this.impactPerTier13.ghgs + (float) this.impactPerTier13.landUse + (float) this.impactPerTier13.waste + (float) this.impactPerTier13.waterPollution) / (float) tier13Max, 1);
+        tier13WaterConsumption.anchorMin = new Vector2(((float) this.impactPerTier13.airEmissions + (float) this.impactPerTier13.ghgs + (float) this.impactPerTier13.landUse + (float) this.impactPerTier13.waste + (float) this.impactPerTier13.waterPollution) / (float) tier13Max, 0);
         tier13WaterConsumption.anchorMax = new Vector2(1, 1);
 
         this.tier13Panel.transform.GetChild(3).GetComponent<Text>().text = Math.Round(this.impactPerTier13.getSum(), 0) + " €";
@@ -455,8 +455,8 @@ public class ChartsHandler : MonoBehaviour {
         tier4Waste.anchorMin = new Vector2(((float) this.impactPerTier4.airEmissions + (float) this.impactPerTier4.ghgs + (float) this.impactPerTier4.landUse) / (float) tier4Max, 0);
         tier4Waste.anchorMax = new Vector2(((float) this.impactPerTier4.airEmissions + (float) this.impactPerTier4.ghgs + (float) this.impactPerTier4.landUse + (float) this.impactPerTier4.waste) / (float) tier4Max, 1);
         tier4WaterPollution.anchorMin = new Vector2(((float) this.impactPerTier4.airEmissions + (float) this.impactPerTier4.ghgs + (float) this.impactPerTier4.landUse + (float) this.impactPerTier4.waste) / (float) tier4Max, 0);
-        tier4WaterPollution.anchorMax = new Vector2(((float) this.impactPerTier4.airEmissions + (float) this.impactPerTier4.ghgs + (float) this.impactPerTier4.landUse + (float) this.impactPerTier4.waste + (float) this.impactPerTier4.waterConsumption) / (float) tier4Max, 1);
-        tier4WaterConsumption.anchorMin = new Vector2(((float) this.impactPerTier4.airEmissions + (float) this.impactPerTier4.ghgs + (float) this.impactPerTier4.landUse + (float) this.impactPerTier4.waste + (float) this.impactPerTier4.waterConsumption) / (float) tier4Max, 0);
+        tier4WaterPollution.anchorMax = new Vector2(((float) this.impactPerTier4.airEmissions + (float) this.impactPerTier4.ghgs + (float) this.impactPerTier4.landUse + (float) this.impactPerTier4.waste + (float) this.impactPerTier4.waterPollution) / (float) tier4Max, 1);
+        tier4WaterConsumption.anchorMin = new Vector2(((float) this.impactPerTier4.airEmissions + (float) this.impactPerTier4.ghgs + (float) this.impactPerTier4.landUse + (float) this.impactPerTier4.waste + (float) this.impactPerTier4.waterPollution) / (float) tier4Max, 0);
         tier4WaterConsumption.anchorMax = new Vector2(1, 1);
 
         this.tier4Panel.transform.GetChild(3).GetComponent<Text>().text = Math.Round(this.impactPerTier4.getSum(), 0) + " €";

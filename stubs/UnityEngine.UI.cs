@@ -21,15 +21,13 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class Selectable : MonoBehaviour { }
-
-    public class Button : Selectable
+    public class Button : MonoBehaviour
     {
         public UnityEvent onClick = new UnityEvent();
     }
 
     /// <summary>Turning one on switches off the others of its group; listeners hear each change.</summary>
-    public class Toggle : Selectable
+    public class Toggle : MonoBehaviour
     {
         public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
         bool on;

@@ -35,7 +35,6 @@ namespace UnityEngine
         public GameObject gameObject;
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
     }
 
@@ -116,7 +115,6 @@ namespace UnityEngine
         public Vector3 localScale = new Vector3(1, 1, 1);
 
         public Transform parent { get { return parentTransform; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
@@ -181,7 +179,7 @@ namespace UnityEngine
     /// </summary>
     public static class Engine
     {
-        public static List<GameObject> roots = new List<GameObject>();
+        internal static List<GameObject> roots = new List<GameObject>();
         internal static List<Object> pendingDestroy = new List<Object>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         static bool loading;
@@ -220,7 +218,7 @@ namespace UnityEngine
                 foreach (GameObject g in Subtree(r)) yield return g;
         }
 
-        public static IEnumerable<GameObject> Subtree(GameObject g)
+        static IEnumerable<GameObject> Subtree(GameObject g)
         {
             yield return g;
             foreach (Transform c in g.transform.children.ToList())
@@ -353,7 +351,7 @@ namespace UnityEngine
         public static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
         /// <summary>Folder holding the art; Resources/ beside the program.</summary>
-        public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         public static Object Load(string path)
         {
@@ -429,7 +427,6 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }

@@ -244,7 +244,7 @@ public class JobTests
         Assert.Equal(new[] { 0, (float)(air(0) / airTotal), (float)(air(0) / airTotal), (float)((air(0) + air(1)) / airTotal), (float)((air(0) + air(1)) / airTotal), 1 },
             Anchors(airPanel.GetChild(1).GetChild(0)), new FloatTolerance());
         Assert.Equal(Math.Round(airTotal, 0) + " €", airPanel.GetChild(2).GetComponent<Text>().text);
-        Assert.Equal(6, AppDriver.Obj("ImpactPerTierPanel").transform.childCount);
+        Assert.Equal(6, Children("ImpactPerTierPanel").Count);
 
         app.Do("click GlobalImpactPerTierButton");
         Assert.Equal(tiers.Select(t => (float)t), AppDriver.Get<PieChart>("GlobalImpactPerTierPie").values);
@@ -348,7 +348,7 @@ public class JobTests
         foreach (string map in new[] { "CountrySelectionMap", "RegionSelectionMap" })
         {
             Assert.All(Map(map).surfaceColors.Values, c => Assert.Equal(Color.grey, c));
-            Assert.Equal(0, Map(map).transform.childCount);
+            Assert.Empty(Map(map).transform.Cast<Transform>());
             Assert.Empty(AppDriver.Get<MapsManagerScript>(map).mapMarkersList);
         }
         Assert.All(new[] { "MaterialsOk", "CountriesOk", "ManufacturingOk", "ButtonSwitch" }, b => Assert.False(AppDriver.Obj(b).activeSelf));

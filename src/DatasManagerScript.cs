@@ -98,7 +98,7 @@ public class DatasManagerScript : MonoBehaviour
             var fields = Regex.Split(line, ";");
             if (fields[0].ToLower() == countryName.ToLower())
             {
-                countryCode = fields[1];
+                countryCode = fields[1].TrimEnd();
             }
         }
         return countryCode;

@@ -202,8 +202,8 @@ public class RuleTests
         // Segments air, ghgs, land, waste, water pollution, water consumption of each tier's bar.
         charts.computeTierImpactDetailBarsDatas();
         AssertBar("Tier0Panel", "8 €", 0.25, 0.375, 0.5, 0.5, 0.5625);
-        AssertBar("Tier13Panel", "12 €", 0.4, 0.48, 0.72, 0.84);
-        AssertBar("Tier4Panel", "10 €", 0.3, 0.5, 0.7, 0.85);
+        AssertBar("Tier13Panel", "12 €", 0.4, 0.48, 0.72, 0.84, 1);
+        AssertBar("Tier4Panel", "10 €", 0.3, 0.5, 0.7, 0.85, 0.85);
 
         // A best choice is charted instead of the selected product: air 20, tier 0 18, all 40.5.
         Product best = Sample();

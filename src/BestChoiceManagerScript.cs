@@ -92,10 +92,6 @@ public class BestChoiceManagerScript : MonoBehaviour
 
     public Product GetBestChoice(Product p)
     {
-        // This copy is returned only for product names without a table; the four handlers make
-        // their own copy.
-        Product product = new Product(p);
-
         switch (p.name) {
             case "Handbag":
                 return this.BestChoiceHandbag(p);
@@ -106,7 +102,9 @@ public class BestChoiceManagerScript : MonoBehaviour
             case "Shoe" :
                 return this.BestChoiceShoe(p);
             default:
-                return product;
+                // A product name without a table gets a plain copy; the four handlers make their
+                // own copy.
+                return new Product(p);
         }
     }
 

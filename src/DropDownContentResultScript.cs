@@ -86,7 +86,6 @@ public class DropDownContentResultScript : MonoBehaviour, IPointerClickHandler
         }
         if (materialCountryChoice == true)  //  set material country choice
         {
-            DropDownSectionResultScript ddssd = dropDownSection.GetComponent<DropDownSectionResultScript>();
             // Throws if this component has no tempMaterial yet, so a material must be picked
             // before a country.
             dropDownSection.GetComponent<DropDownSectionResultScript>().productComponent.tempMaterial.tempCountry = new Country(materialCountry);
@@ -103,7 +102,6 @@ public class DropDownContentResultScript : MonoBehaviour, IPointerClickHandler
         }
         if (manufacturingRegionChoice == true)
         {
-            DropDownSectionResultScript ddssmr = dropDownSection.GetComponent<DropDownSectionResultScript>();
             // Unlike the other choices this stores a reference to the loaded region, not a copy.
             navigationScript.datasManager.selectedProduct.tempManufacturingRegion = this.manufacturingRegion;  //  set the selected product manyfacturing region
             //  checking if okbutton should be displayed

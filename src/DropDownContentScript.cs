@@ -77,7 +77,6 @@ public class DropDownContentScript : MonoBehaviour, IPointerClickHandler {
         {
             DropDownSectionScript ddss = dropDownSection.GetComponent<DropDownSectionScript>();
             //  pour changer l'icone manuellement afin de gerer la couleur sous 
-            GameObject pin_temp = ddss.mapMarker;
             Color couleurCouleOrigine = new Color(0.8627451f, 0.8627451f, 0.8627451f); ;
             Color couleurDefaultCountry = new Color(0.6862745f, 0.6862745f, 0.6862745f);
             float xPlus = 0.0f;
@@ -146,7 +145,6 @@ public class DropDownContentScript : MonoBehaviour, IPointerClickHandler {
         {            
             DropDownSectionScript ddss = dropDownSection.GetComponent<DropDownSectionScript>();
             //  pour changer l'icone manuellement afin de gerer la couleur sous 
-            GameObject pin_temp = ddss.mapMarker;
             Color couleurCouleOrigine = new Color(0.8627451f, 0.8627451f, 0.8627451f); ;
             Color couleurDefaultCountry = new Color(0.6862745f, 0.6862745f, 0.6862745f);
 

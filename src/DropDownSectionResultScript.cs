@@ -73,10 +73,9 @@ public class DropDownSectionResultScript : MonoBehaviour, IPointerClickHandler
 
             this.transform.GetChild(1).GetChild(0).GetComponent<Image>().color = Color.white;   //  arrow
             //  au passage changer couleur des anciens
-            RectTransform rt = scrollViewRT;
             // Opening stretches the scroll view 200 units lower at the bottom; closing puts it
             // back to 0.
-            rt.offsetMin = new Vector2(rt.offsetMin.x, -200);
+            scrollViewRT.offsetMin = new Vector2(scrollViewRT.offsetMin.x, -200);
             foreach (Transform child in contentPanel.transform)
             {
                 if (child.gameObject.name.StartsWith("DropDownSection"))

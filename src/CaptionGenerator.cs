@@ -38,7 +38,7 @@ public class CaptionGenerator : MonoBehaviour {
 		colon1 = this.transform.GetChild(0);
 		colon2 = this.transform.GetChild(1);
 		for (int i = 0; i < matArray.Length; i++) {
-			GameObject currObj = (GameObject)Instantiate(matCaptionPrefab);
+			GameObject currObj = Instantiate(matCaptionPrefab);
 			if (i%2==0) {
 				currObj.transform.SetParent(colon1,false);
 			} else {

@@ -94,7 +94,7 @@ public class DropDownContentScript : MonoBehaviour, IPointerClickHandler {
             //  check if the country is already in the collection of selected countries
             for (int i = 0; i < objects.Length; i++)
             {               
-                if(objects[i].GetComponent<Text>().text == materialCountry.name.ToString())
+                if(objects[i].GetComponent<Text>().text == materialCountry.name)
                 {
                     countryAlreadyInside++;
                     Debug.Log(countryAlreadyInside);

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class CaptionGenerator : MonoBehaviour {
 
 	private string[] matArray;
-	private Transform colon1, colon2;
+	private Transform column1, column2;
 	public GameObject matCaptionPrefab;
 	
 	void Start () {
@@ -35,14 +35,14 @@ public class CaptionGenerator : MonoBehaviour {
 			"synthetic stone ruby",
 		};
 		// Needs two child columns: even-indexed captions go to the first, odd ones to the second.
-		colon1 = this.transform.GetChild(0);
-		colon2 = this.transform.GetChild(1);
+		column1 = this.transform.GetChild(0);
+		column2 = this.transform.GetChild(1);
 		for (int i = 0; i < matArray.Length; i++) {
 			GameObject currObj = Instantiate(matCaptionPrefab);
 			if (i%2==0) {
-				currObj.transform.SetParent(colon1,false);
+				currObj.transform.SetParent(column1,false);
 			} else {
-				currObj.transform.SetParent(colon2,false);
+				currObj.transform.SetParent(column2,false);
 			}
 			// Lowercase, spaces removed, "w" appended: "calf leather" loads
 			// Images/icons/white/calfleatherw. Prefab child 0 must hold an Image, child 1 a Text.

@@ -481,7 +481,7 @@ public class NavigationScript : MonoBehaviour {
                 dropDownComponent.transform.SetParent(materialCountryContent.transform, false);
                 dropDownComponent.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = "<b>" + productComponent.name + " :</b>";
 
-                foreach (var productionContinent in productComponent.selectedMaterial.productionCountries)
+                foreach (var productionCountry in productComponent.selectedMaterial.productionCountries)
                 {
                     GameObject dropDownContent = Instantiate(Resources.Load("Selection/DropDownContent")) as GameObject;
                     dropDownContent.transform.SetParent(materialCountryContent.transform, false);
@@ -489,9 +489,9 @@ public class NavigationScript : MonoBehaviour {
                     dropDownComponent.GetComponent<DropDownSectionScript>().productComponent = productComponent;
                     dropDownContent.GetComponent<DropDownContentScript>().dropDownSection = dropDownComponent;
                     dropDownContent.GetComponent<DropDownContentScript>().material = productComponent.selectedMaterial;
-                    dropDownContent.GetComponent<DropDownContentScript>().materialCountry = productionContinent;
+                    dropDownContent.GetComponent<DropDownContentScript>().materialCountry = productionCountry;
                     dropDownContent.GetComponent<DropDownContentScript>().materialCountryChoice = true;
-                    dropDownContent.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = productionContinent.name;
+                    dropDownContent.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = productionCountry.name;
                     dropDownContent.SetActive(false);
                 }
             }
@@ -644,16 +644,16 @@ public class NavigationScript : MonoBehaviour {
 
         Product product = datasManager.selectedProduct;
 
-        string bestChoicemat1 = string.Empty;
-        string bestChoicemat2 = string.Empty;
-        string bestChoicemat3 = string.Empty;
-        string bestChoicemat4 = string.Empty;
+        string userMat1 = string.Empty;
+        string userMat2 = string.Empty;
+        string userMat3 = string.Empty;
+        string userMat4 = string.Empty;
 
-        string bestChoicemat1Country = string.Empty;
-        string bestChoicemat2Country = string.Empty;
-        string bestChoicemat3Country = string.Empty;
-        string bestChoicemat4Country = string.Empty;
-        string bestChoiceManuf = string.Empty;
+        string userMat1Country = string.Empty;
+        string userMat2Country = string.Empty;
+        string userMat3Country = string.Empty;
+        string userMat4Country = string.Empty;
+        string userManuf = string.Empty;
 
         // Records the user's own picks before product is swapped for the suggested one below. The
         // comparison later in this method relies on this order. Outside lowest-impact mode these
@@ -661,26 +661,26 @@ public class NavigationScript : MonoBehaviour {
         if (panelTitle.text == "LOWEST IMPACT OPTIONS")
         {
             int compCount = 1;
-            bestChoiceManuf = product.selectedManufacturingRegion.name;
+            userManuf = product.selectedManufacturingRegion.name;
             foreach (var component in product.components)
             {
                 switch (compCount)
                 {
                     case 1:
-                        bestChoicemat1 = component.selectedMaterial.name;
-                        bestChoicemat1Country = component.selectedMaterial.selectedCountry.name;
+                        userMat1 = component.selectedMaterial.name;
+                        userMat1Country = component.selectedMaterial.selectedCountry.name;
                         break;
                     case 2:
-                        bestChoicemat2 = component.selectedMaterial.name;
-                        bestChoicemat2Country = component.selectedMaterial.selectedCountry.name;
+                        userMat2 = component.selectedMaterial.name;
+                        userMat2Country = component.selectedMaterial.selectedCountry.name;
                         break;
                     case 3:
-                        bestChoicemat3 = component.selectedMaterial.name;
-                        bestChoicemat3Country = component.selectedMaterial.selectedCountry.name;
+                        userMat3 = component.selectedMaterial.name;
+                        userMat3Country = component.selectedMaterial.selectedCountry.name;
                         break;
                     case 4:
-                        bestChoicemat4 = component.selectedMaterial.name;
-                        bestChoicemat4Country = component.selectedMaterial.selectedCountry.name;
+                        userMat4 = component.selectedMaterial.name;
+                        userMat4Country = component.selectedMaterial.selectedCountry.name;
                         break;
                     default:
                         break;
@@ -783,7 +783,7 @@ public class NavigationScript : MonoBehaviour {
         // Debug line only logs slot 1.
         if (panelTitle.text == "LOWEST IMPACT OPTIONS")
         {
-            Debug.Log(matName1 + " " + bestChoicemat1);
+            Debug.Log(matName1 + " " + userMat1);
             int numComp = 1;
             foreach (var component in product.components)
             {
@@ -794,52 +794,52 @@ public class NavigationScript : MonoBehaviour {
                 Color color = new Color(185f / 255f, 154f / 255f, 112f / 255f);
                 // The manufacturing comparison sits inside the loop, so it only happens when the
                 // product has at least one component.
-                if (manufCountryName != bestChoiceManuf)
+                if (manufCountryName != userManuf)
                 {
                     manufCountry.color = color;
                 }
                 switch (numComp)
                 {
                     case 1:
-                        if (matName1 != bestChoicemat1)
+                        if (matName1 != userMat1)
                         {
                             mat1Icon.sprite = Resources.Load<Sprite>(iconWh);
                             mat1Icon.color = color;
                         }
-                        if (matCountryName1 != bestChoicemat1Country)
+                        if (matCountryName1 != userMat1Country)
                         {
                             mat1Country.color = color;
                         }
                         break;
                     case 2:
-                        if (matName2 != bestChoicemat2)
+                        if (matName2 != userMat2)
                         {
                             mat2Icon.sprite = Resources.Load<Sprite>(iconWh);
                             mat2Icon.color = color;
                         }
-                        if (matCountryName2 != bestChoicemat2Country)
+                        if (matCountryName2 != userMat2Country)
                         {
                             mat2Country.color = color;
                         }
                         break;
                     case 3:
-                        if (matName3 != bestChoicemat3)
+                        if (matName3 != userMat3)
                         {
                             mat3Icon.sprite = Resources.Load<Sprite>(iconWh);
                             mat3Icon.color = color;
                         }
-                        if (matCountryName3 != bestChoicemat3Country)
+                        if (matCountryName3 != userMat3Country)
                         {
                             mat3Country.color = color;
                         }
                         break;
                     case 4:
-                        if (matName4 != bestChoicemat4)
+                        if (matName4 != userMat4)
                         {
                             mat4Icon.sprite = Resources.Load<Sprite>(iconWh);
                             mat4Icon.color = color;
                         }
-                        if (matCountryName4 != bestChoicemat4Country)
+                        if (matCountryName4 != userMat4Country)
                         {
                             mat4Country.color = color;
                         }
@@ -987,7 +987,7 @@ public class NavigationScript : MonoBehaviour {
 
                 // Countries come from the temporary material chosen in the previous stage, not the
                 // committed one.
-                foreach (var productionContinent in productComponent.tempMaterial.productionCountries)
+                foreach (var productionCountry in productComponent.tempMaterial.productionCountries)
                 {
                     GameObject dropDownContent = Instantiate(Resources.Load("Selection/DropDownContentResult")) as GameObject;
                     dropDownContent.transform.SetParent(resultsContentPanel.transform, false);
@@ -995,9 +995,9 @@ public class NavigationScript : MonoBehaviour {
                     dropDownComponent.GetComponent<DropDownSectionResultScript>().productComponent = productComponent;
                     dropDownContent.GetComponent<DropDownContentResultScript>().dropDownSection = dropDownComponent;
                     dropDownContent.GetComponent<DropDownContentResultScript>().material = productComponent.tempMaterial;
-                    dropDownContent.GetComponent<DropDownContentResultScript>().materialCountry = productionContinent;
+                    dropDownContent.GetComponent<DropDownContentResultScript>().materialCountry = productionCountry;
                     dropDownContent.GetComponent<DropDownContentResultScript>().materialCountryChoice = true;
-                    dropDownContent.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = productionContinent.name;
+                    dropDownContent.transform.GetChild(0).GetChild(1).GetComponent<Text>().text = productionCountry.name;
                     dropDownContent.SetActive(false);
                 }
             }

@@ -46,7 +46,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_StartUpReadsTheDataGreysTheMapsAndOpensOnboardingBehindTheSplash()
+    public void StartUpReadsTheDataGreysTheMapsAndOpensOnboardingBehindTheSplash()
     {
         AppDriver app = new AppDriver();
         Assert.Equal(new[] { "Ring", "Jacket", "Handbag", "Shoe" }, app.Datas.productsList.Select(p => p.name));
@@ -70,7 +70,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_OnboardingPagesByCircleAndSwipeThenGetStartedCloses()
+    public void OnboardingPagesByCircleAndSwipeThenGetStartedCloses()
     {
         AppDriver app = new AppDriver();
         app.Do("wait 3", "click 3");
@@ -91,7 +91,7 @@ public class JobTests
     [InlineData("Apparel", "JacketImage", "Jacket")]
     [InlineData("Handbag", "HandbagImage", "Handbag")]
     [InlineData("Shoe", "ShoeImage", "Shoe")]
-    public void J3_AProductBuildsOneSectionPerComponentWithItsMaterials(string button, string image, string product)
+    public void AProductBuildsOneSectionPerComponentWithItsMaterials(string button, string image, string product)
     {
         AppDriver app = new AppDriver().Started();
         app.Do("click " + button);
@@ -107,7 +107,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_ASectionOpensClosesTheOtherAndClosesOnSecondClick()
+    public void ASectionOpensClosesTheOtherAndClosesOnSecondClick()
     {
         AppDriver app = new AppDriver().Started();
         app.Do("click Ring", "click Band :");
@@ -137,7 +137,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_AMaterialGoesOnTheHeaderAndOkShowsOnceAllAreChosen()
+    public void AMaterialGoesOnTheHeaderAndOkShowsOnceAllAreChosen()
     {
         AppDriver app = new AppDriver().Started();
         app.Do("click Ring", "click Band :", "click 18kt gold");
@@ -152,7 +152,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_SourcingCountriesHighlightAndPinTheMapShiftingSharedCountries()
+    public void SourcingCountriesHighlightAndPinTheMapShiftingSharedCountries()
     {
         AppDriver app = new AppDriver().Started();
         app.Do("click Apparel", "click Main Fabric :", "click wool", "click Inner Lining :", "click silk", "click Buttons :", "click brass", "click OK");
@@ -182,7 +182,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_AManufacturingRegionHighlightsItsContinentWithTheManufacturingPin()
+    public void AManufacturingRegionHighlightsItsContinentWithTheManufacturingPin()
     {
         AppDriver app = new AppDriver().Started();
         app.Do("click Ring", "click Band :", "click 9kt gold", "click Stone :", "click synthetic stone ruby", "click OK",
@@ -208,7 +208,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_ResultsShowTheIndicatorPieAndTheSummary()
+    public void ResultsShowTheIndicatorPieAndTheSummary()
     {
         AppDriver app = new AppDriver().RingResults();
         List<string[]> rows = Rows("Ring", "Europe", ringPicks);
@@ -230,7 +230,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_ResultTabsShowEachTiersShare()
+    public void ResultTabsShowEachTiersShare()
     {
         AppDriver app = new AppDriver().RingResults();
         List<string[]> rows = Rows("Ring", "Europe", ringPicks);
@@ -263,7 +263,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_TheStarShowsTheRecommendedProductAndTheSwitchGoesBack()
+    public void TheStarShowsTheRecommendedProductAndTheSwitchGoesBack()
     {
         AppDriver app = new AppDriver().RingResults();
         string own = Text("GlobalImpactTotal");
@@ -292,7 +292,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_EditChoicesCommitsOnTheLastNextAndCancelChangesNothing()
+    public void EditChoicesCommitsOnTheLastNextAndCancelChangesNothing()
     {
         AppDriver app = new AppDriver().RingResults();
         string own = Text("GlobalImpactTotal");
@@ -317,7 +317,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_DetailsAndInfoPopUpsOpenAndClose()
+    public void DetailsAndInfoPopUpsOpenAndClose()
     {
         AppDriver app = new AppDriver().RingResults();
         app.Do("click Details");
@@ -336,7 +336,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_HomeClearsEverythingAndANewProductRunsThrough()
+    public void HomeClearsEverythingAndANewProductRunsThrough()
     {
         AppDriver app = new AppDriver().RingResults();
         Product ring = app.Datas.selectedProduct;
@@ -369,7 +369,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_SideMenuPages()
+    public void SideMenuPages()
     {
         AppDriver app = new AppDriver().Started();
         app.Do("click MenuButton", "click Legal notes");
@@ -399,7 +399,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_BasicsMovesTwoCubesAndBackEndlessly()
+    public void BasicsMovesTwoCubesAndBackEndlessly()
     {
         AppDriver app = new AppDriver("basics");
         AssertNear(new Vector3(-1.2f, 1.2f, 0), AppDriver.Obj("CubeA").transform.position);
@@ -413,7 +413,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_SequencesRisesTurnsSquashesAndMovesAlongXWithYoyoLoops()
+    public void SequencesRisesTurnsSquashesAndMovesAlongXWithYoyoLoops()
     {
         AppDriver app = new AppDriver("sequences");
         Transform target = AppDriver.Obj("Target").transform;
